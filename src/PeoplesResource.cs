@@ -32,8 +32,7 @@ public class PeoplesResource : MonoBehaviour {
 	}
 	
 	public static GameObject getPrefab(int id){
-		// The last prefab is never returned by this check.
-		if (id<INSTANCE.prefabs.Length-1) return INSTANCE.prefabs[id];
+		if (id<INSTANCE.prefabs.Length) return INSTANCE.prefabs[id];
 		return null;
 	}
 }
