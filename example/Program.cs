@@ -139,7 +139,7 @@ class Program {
 					Console.WriteLine($"{time:F2}s {probe.name} {(inside ? "enters" : "leaves")} {target.name}");
 					target.SendMessage(inside ? "OnTriggerEnter" : "OnTriggerExit", probe.GetComponent<Collider>());
 				}
-		if (walker.people) Watch("pedestrian", walker.people.name + (walker.people.activeSelf ? " shown, " : " hidden, ") + walker.people.animation.playing);
+		if (walker.people) Watch("pedestrian", walker.people.name + (walker.people.activeSelf ? " shown, " : " hidden, ") + (walker.people.animation.playing ?? "still"));
 		Watch("traffic car model", Car().GetComponent<SimpleCarControler>().carObject.activeSelf ? "shown" : "hidden");
 	}
 

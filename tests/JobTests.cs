@@ -1,17 +1,15 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // One test for each job of the game, through its classes as the scenes join them.
 public class JobTests : Scene {
 
-	HUD_StartScreen StartScreen () {
+	void StartScreen () {
 		var hud = new GameObject("StartScreen").AddComponent<HUD_StartScreen>();
 		hud.backgroundTexture = new Texture2D { name = "background" };
 		hud.startTexture = new Texture2D { name = "start" };
 		hud.corePrefab = Core();
 		Engine.Step();
-		return hud;
 	}
 
 	void Click (string button) {

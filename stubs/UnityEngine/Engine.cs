@@ -58,6 +58,8 @@ namespace UnityEngine {
 			Application.loadedLevel = 0;
 			PlayerPrefs.ints.Clear();
 			Gizmos.drawn.Clear();
+			GUI.backgroundColor = new Color(1, 1, 1, 1);
+			QualitySettings.vSyncCount = 1;
 			Social.localUser.signsIn = false;
 			Screen.width = 1920;
 			Screen.height = 1080;
