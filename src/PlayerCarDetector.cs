@@ -6,7 +6,7 @@ using System.Collections;
 /// </summary>
 public class PlayerCarDetector : MonoBehaviour {
 
-	private bool colision=false;
+	private int colision=0;
 	public bool people;
 	void Start () 
 	{
@@ -22,8 +22,8 @@ public class PlayerCarDetector : MonoBehaviour {
 	void OnTriggerEnter(Collider other)
 	{
 		if (other.gameObject.name=="CarCollider") {
-			// Remembered so a pending restart does not resume while something is still blocking.
-			colision=true;
+			// Counted so a pending restart does not resume while something is still blocking.
+			colision++;
 			if (people){
 				transform.parent.GetComponent<SimplePeopleAnimator>().PlayIdle();
 				transform.parent.GetComponent<SimplePeopleAnimator>().enabled=false;
@@ -37,8 +37,8 @@ public class PlayerCarDetector : MonoBehaviour {
 	void OnTriggerExit(Collider other)
 	{
 		if (other.gameObject.name=="CarCollider") {
-			colision=false;
-			// Each exit starts its own 5-second wait; the flag is checked only when the wait ends.
+			colision--;
+			// Each exit starts its own 5-second wait; the count is checked only when the wait ends.
 			StartCoroutine(Restart());
 		}
 	}
@@ -46,7 +46,7 @@ public class PlayerCarDetector : MonoBehaviour {
 	IEnumerator Restart(){
 		yield return new WaitForSeconds(5);
 		
-		if (!colision) {
+		if (colision==0) {
 			if (people){
 				transform.parent.GetComponent<SimplePeopleAnimator>().PlayWalk();
 				transform.parent.GetComponent<SimplePeopleAnimator>().enabled=true;

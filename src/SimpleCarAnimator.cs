@@ -47,7 +47,7 @@ public class SimpleCarAnimator : MonoBehaviour
 	
 	/// <summary>
 	/// Places the car halfway between its current waypoint and the next one, faces it toward the
-	/// current one, then advances the index to the next waypoint, wrapping to 0.
+	/// next one, then advances the index to the next waypoint, wrapping to 0.
 	/// </summary>
 	public void Init(){
 		functionState = 0f;
@@ -68,7 +68,7 @@ public class SimpleCarAnimator : MonoBehaviour
 		}
 		
 		transform.position = Vector3.Lerp(startPoint.transform.position,targetPoint.transform.position,0.5f);
-		Quaternion Q = Quaternion.LookRotation(startPoint.transform.position-targetPoint.transform.position);
+		Quaternion Q = Quaternion.LookRotation(targetPoint.transform.position-startPoint.transform.position);
 		transform.rotation = Q;
 		
 		if (WPindexPointer+1 ==waypoints.Length) {
@@ -89,12 +89,12 @@ public class SimpleCarAnimator : MonoBehaviour
 		
 
 		// functionState 0 means driving and 1 means slowing; Slow is started as a new coroutine on
-		// every frame while in state 1.
+		// every frame while in state 1 until the car has stopped.
 		if (functionState == 0f) 
 		{
 			Accell();
 		}
-		if (functionState == 1f) 
+		if (functionState == 1f && currentSpeed > 0f) 
 		{
 			StartCoroutine(Slow());
 		}
@@ -177,8 +177,7 @@ public class SimpleCarAnimator : MonoBehaviour
 		transform.Translate(0, 0, Time.deltaTime * currentSpeed);
 		if (currentSpeed <= minSpeed) {
 			currentSpeed = 0;
-			// Each frame started while stopped starts another coroutine that waits stopTime before
-			// returning to driving.
+			// Only the coroutine that stopped the car waits stopTime before returning to driving.
 			yield return new WaitForSeconds(stopTime);
 			functionState=0f;
 		}

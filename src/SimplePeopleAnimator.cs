@@ -49,7 +49,7 @@ public class SimplePeopleAnimator : MonoBehaviour
 		{
 			Accell();
 		}
-		if (functionState == 1f) 
+		if (functionState == 1f && currentSpeed > 0f) 
 		{
 			StartCoroutine(Slow());
 		}

@@ -48,6 +48,8 @@ public class SimplePeopleControler : MonoBehaviour {
 	/// </summary>
 	void CreateDetector(){
 		GameObject banana 	= GameObject.CreatePrimitive(PrimitiveType.Cube);
+		// Named apart from the "Cube" trigger that wakes pedestrians and cars.
+		banana.name = "PlayerCarDetector";
 		banana	.AddComponent<PlayerCarDetector>().people=true;
 		banana.transform.parent=transform;
 		banana.transform.localPosition = new Vector3(0,0.5f,1);
