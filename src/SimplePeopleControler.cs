@@ -47,15 +47,15 @@ public class SimplePeopleControler : MonoBehaviour {
 	/// cars.
 	/// </summary>
 	void CreateDetector(){
-		GameObject banana 	= GameObject.CreatePrimitive(PrimitiveType.Cube);
+		GameObject detector = GameObject.CreatePrimitive(PrimitiveType.Cube);
 		// Named apart from the "Cube" trigger that wakes pedestrians and cars.
-		banana.name = "PlayerCarDetector";
-		banana	.AddComponent<PlayerCarDetector>().people=true;
-		banana.transform.parent=transform;
-		banana.transform.localPosition = new Vector3(0,0.5f,1);
+		detector.name = "PlayerCarDetector";
+		detector.AddComponent<PlayerCarDetector>().people=true;
+		detector.transform.parent=transform;
+		detector.transform.localPosition = new Vector3(0,0.5f,1);
 		
-		banana.GetComponent<BoxCollider>().isTrigger=true;
-		Destroy(banana.GetComponent<Renderer>());
+		detector.GetComponent<BoxCollider>().isTrigger=true;
+		Destroy(detector.GetComponent<Renderer>());
 	}
 	void Update () {
 	
