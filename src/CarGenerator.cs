@@ -14,8 +14,7 @@ public class CarGenerator : MonoBehaviour {
 		// Waypoint markers are only for layout, so their renderers are hidden at runtime.
 		for (int i=0;i<waypoints.Length;i++)
 		{
-			GameObject si = waypoints[i].gameObject;
-			si.GetComponent<Renderer>().enabled=false;
+			waypoints[i].gameObject.GetComponent<Renderer>().enabled=false;
 		}
 
 		// The start index is drawn from 0 to 3, so waypoints must hold at least four entries.

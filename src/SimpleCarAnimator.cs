@@ -68,8 +68,7 @@ public class SimpleCarAnimator : MonoBehaviour
 		}
 		
 		transform.position = Vector3.Lerp(startPoint.transform.position,targetPoint.transform.position,0.5f);
-		Quaternion Q = Quaternion.LookRotation(targetPoint.transform.position-startPoint.transform.position);
-		transform.rotation = Q;
+		transform.rotation = Quaternion.LookRotation(targetPoint.transform.position-startPoint.transform.position);
 		
 		if (WPindexPointer+1 ==waypoints.Length) {
 			WPindexPointer=0;
