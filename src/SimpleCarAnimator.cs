@@ -141,7 +141,7 @@ public class SimpleCarAnimator : MonoBehaviour
 			float dist = Vector3.Distance(transform.position, waypoint.position);
 			// Within 1 unit the waypoint counts as reached and slowing starts.
 			if (dist < 1.0f) {
-				OnTriggerEnter2();
+				ReachWaypoint();
 			}
 			// The 9 to 10 unit band starts the light blinking shortly before reaching a waypoint.
 			if (dist< 10.0f && dist>9f){
@@ -155,7 +155,7 @@ public class SimpleCarAnimator : MonoBehaviour
 	/// <summary>
 	/// Switches to slowing and advances to the next waypoint, wrapping at the end of the list.
 	/// </summary>
-	void OnTriggerEnter2() {
+	void ReachWaypoint() {
 		functionState=1f;
 		WPindexPointer++;
 		if (WPindexPointer >= waypoints.Length) {

@@ -76,7 +76,7 @@ public class SimplePeopleAnimator : MonoBehaviour
 		// applies only after moving.
 		float dist = Vector3.Distance(transform.position, waypoint.position);
 		if (dist < 1.0f) {
-			OnTriggerEnter2();
+			ReachWaypoint();
 		}
 		
 		if (currentSpeed >= speedLimit) {
@@ -87,7 +87,7 @@ public class SimplePeopleAnimator : MonoBehaviour
 	/// <summary>
 	/// Reaching a waypoint switches to the idle clip while slowing and waiting.
 	/// </summary>
-	void OnTriggerEnter2() {
+	void ReachWaypoint() {
 		if (!car && people)	people.animation.Play("Idle");
 		functionState=1f;
 		WPindexPointer++;
