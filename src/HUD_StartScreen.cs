@@ -20,8 +20,8 @@ public class HUD_StartScreen : HUD_StartScreen_Settings {
 		Settings.init();
 		QualitySettings.vSyncCount=0;
 
-		HUD_GooglePlayGames hUD_GooglePlayGames =  gameObject.AddComponent("HUD_GooglePlayGames") as HUD_GooglePlayGames;
-		hUD_GooglePlayGames.SetType(true);
+		HUD_GooglePlayGames googlePlayGames = gameObject.AddComponent("HUD_GooglePlayGames") as HUD_GooglePlayGames;
+		googlePlayGames.SetType(true);
 		UserSettings.LoadGOOGLE_PLAY();
 		// The Google Play prompt shows at most once per run when the setting is off; the static
 		// flag keeps it shown only once.
